@@ -58,7 +58,7 @@ namespace UnityEngine
         public static void Destroy(GameObject gameObject) => Engine.destroying.Add(gameObject);
 
         public static T FindObjectOfType<T>() where T : Object
-            => Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+            => Engine.Active.OfType<T>().FirstOrDefault();
     }
 
     public class GameObject : Object
