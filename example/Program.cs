@@ -32,12 +32,12 @@ namespace Example
         /// </summary>
         private static void Command(string[] words)
         {
-            float seconds = 0;
-            bool timed = words.Length == 2 && float.TryParse(words[1], out seconds) && seconds >= 0;
-            string key = words.Length == 0 ? null : Array.Find(Enum.GetNames<KeyCode>(), name => name.Equals(words[0], StringComparison.OrdinalIgnoreCase));
-
             if (words.Length == 0)
                 return;
+            float seconds = 0;
+            bool timed = words.Length == 2 && float.TryParse(words[1], out seconds) && seconds >= 0;
+            string key = Array.Find(Enum.GetNames<KeyCode>(), name => name.Equals(words[0], StringComparison.OrdinalIgnoreCase));
+
             if (words.Length == 1 && words[0] == "click")
             {
                 if (Scenes.Button == null)
