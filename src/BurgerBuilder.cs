@@ -50,13 +50,13 @@ namespace ValsaTia
         }
 
         /// <summary>
-        /// Unregisters from the handler stored on enter.
+        /// Unregisters from the handler that leaves.
         /// </summary>
         private void OnTriggerExit2D(Collider2D other)
         {
             if (other.TryGetComponent<IngredientHandler>(out IngredientHandler ingredientHandler))
             {
-                this._ingredientHandler.NearbyBurgerBuilder = null;
+                ingredientHandler.NearbyBurgerBuilder = null;
                 this._ingredientHandler = null;
             }
         }

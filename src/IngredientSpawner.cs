@@ -81,7 +81,7 @@ namespace ValsaTia
         {
             if (other.TryGetComponent<IngredientHandler>(out IngredientHandler ingredientHandler))
             {
-                this._ingredientHandler.NearbyIngredientSpawner = null;
+                ingredientHandler.NearbyIngredientSpawner = null;
                 this._ingredientHandler = null;
             }
         }
