@@ -41,7 +41,7 @@ namespace ValsaTia
 
             this._timer.StartTimer(this._durationInSeconds);
 
-            this._colors = new List<ColorDefinition>(3);
+            this._colors = new List<ColorDefinition>(IngredientCount);
 
             // Colours are drawn with replacement, so an order can repeat a colour.
             for (int i = 0; i < IngredientCount; i++)
