@@ -24,7 +24,7 @@ namespace ValsaTia
         private void OnDisable()
             => Order.OnOrderFulfilled -= AddScore;
 
-        private void AddScore(Order a)
+        private void AddScore(Order order)
         {
             _score++;
             UpdateScoreUI();

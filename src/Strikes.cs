@@ -27,7 +27,7 @@ namespace ValsaTia
         private void OnDisable()
             => Order.OnOrderTimeUp -= AddStrike;
 
-        private void AddStrike(Order a)
+        private void AddStrike(Order order)
         {
             // Ignores timeouts after the last strike, before the scene finishes changing, so the
             // index never goes past the list.
