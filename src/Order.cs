@@ -141,7 +141,7 @@ namespace ValsaTia
 
             foreach (ColorDefinition color in this._colors)
             {
-                if (!burger.IngredientDefinitions.Find((ingd) => ingd.Color == color))
+                if (!burger.IngredientDefinitions.Find((ingredient) => ingredient.Color == color))
                 {
                     valid = false;
                     break;
