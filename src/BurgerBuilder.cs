@@ -28,7 +28,6 @@ namespace ValsaTia
         private State _state;
 
         private Burger _burger;
-        private IngredientHandler _ingredientHandler;
 
         private void Awake()
         {
@@ -43,8 +42,7 @@ namespace ValsaTia
         {
             if (other.TryGetComponent<IngredientHandler>(out IngredientHandler ingredientHandler))
             {
-                this._ingredientHandler = ingredientHandler;
-                this._ingredientHandler.NearbyBurgerBuilder = this;
+                ingredientHandler.NearbyBurgerBuilder = this;
 
             }
         }
@@ -57,7 +55,6 @@ namespace ValsaTia
             if (other.TryGetComponent<IngredientHandler>(out IngredientHandler ingredientHandler))
             {
                 ingredientHandler.NearbyBurgerBuilder = null;
-                this._ingredientHandler = null;
             }
         }
 

@@ -34,7 +34,6 @@ namespace ValsaTia
 
 
         private Ingredient _ingredient;
-        private IngredientHandler _ingredientHandler;
 
         /// <summary>
         /// Subscribed in OnEnable and removed in OnDisable so that a disabled spawner ignores the
@@ -72,8 +71,7 @@ namespace ValsaTia
         {
             if (other.TryGetComponent<IngredientHandler>(out IngredientHandler ingredientHandler))
             {
-                this._ingredientHandler = ingredientHandler;
-                this._ingredientHandler.NearbyIngredientSpawner = this;
+                ingredientHandler.NearbyIngredientSpawner = this;
             }
         }
 
@@ -82,7 +80,6 @@ namespace ValsaTia
             if (other.TryGetComponent<IngredientHandler>(out IngredientHandler ingredientHandler))
             {
                 ingredientHandler.NearbyIngredientSpawner = null;
-                this._ingredientHandler = null;
             }
         }
 
